@@ -1,0 +1,45 @@
+using System.Collections;
+using UnityEngine;
+
+public class BackButton : MonoBehaviour
+{
+    public AppManager AppManager;
+    public FbManager FbManager;
+    private bool _backKeyFreezed = false;
+
+    void Update()
+    {
+        if (_backKeyFreezed)
+        {
+            return;
+        }
+
+        // GetKey stays true while the key is held. The 0.2 s freeze keeps one press from firing
+        // several actions.
+        if (Input.GetKey(KeyCode.Escape))
+        {
+            StartCoroutine(FreezeBackKey());
+            // Quits on the main layer. Otherwise it acts through whichever of back or quit-game is
+            // visible, back first.
+            if (GuiLayers.instance.ActiveLayer == GuiLayersEnum.Main)
+            {
+                Application.Quit();
+            }
+            else if (AppManager.Bt_Back.gameObject.activeSelf)
+            {
+                AppManager.BtBackAction();
+            }
+            else if (AppManager.Bt_QuitGame.gameObject.activeSelf)
+            {
+                AppManager.BtQuitGameAction();
+            }
+        }
+    }
+
+    IEnumerator FreezeBackKey()
+    {
+        _backKeyFreezed = true;
+        yield return new WaitForSeconds(0.2f);
+        _backKeyFreezed = false;
+    }
+}
