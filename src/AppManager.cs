@@ -639,8 +639,8 @@ public class AppManager : MonoBehaviour
     }
 
     /// <summary>
-    /// Drops the overlay straight away. Any later success or failure callback from the cancelled
-    /// request still runs its handler.
+    /// Drops the overlay straight away. The cancelled request's answer is dropped, so no success or
+    /// failure handler runs for it.
     /// </summary>
     private void FacebookCancelRequest()
     {

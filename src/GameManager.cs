@@ -37,7 +37,7 @@ public class GameManager : MonoBehaviour
         // The bottom 10.5% of the screen height is left out of the tap area so UI taps don't count
         // as misses.
         float bottomUIMargin = Screen.height * 0.105f;
-        _tapRecognizer = new TKAnyTouchRecognizer(new TKRect(0, -1 * bottomUIMargin, Screen.width, Screen.height - bottomUIMargin));
+        _tapRecognizer = new TKAnyTouchRecognizer(new TKRect(0, bottomUIMargin, Screen.width, Screen.height - bottomUIMargin));
         _leyerMask = 1 << LayerMask.NameToLayer("2D_Colliders");
 
         _tapRecognizer.onEnteredEvent += (r) =>
