@@ -270,8 +270,8 @@ public static class MainScene
         // The walking snail reaches the screen's edge and collides with it.
         SceneKit.OnShown(slowTime.GO_Snail, SnailWalkTime, () => slowTime.GO_Snail.SendMessage("OnCollisionEnter2D"));
 
-        var clock = SceneKit.Tappable("GO_Clock", points, 0, 0, 1f);
-        spawner.ExtraTimePoint = clock.AddComponent<ExtraTimePoint>();
+        spawner.ExtraTimePoint = SceneKit.Add<ExtraTimePoint>("ExtraTimePoint", points);
+        var clock = SceneKit.Tappable("GO_Clock", spawner.ExtraTimePoint.gameObject, 0, 0, 1f);
         spawner.ExtraTimePoint.AnimationRoot = clock.AddComponent<Animator>();
         spawner.ExtraTimePoint.HitNotificator = clock.AddComponent<HitNotificator>();
 
