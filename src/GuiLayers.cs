@@ -4,19 +4,12 @@ using System.Linq;
 using UnityEngine;
 
 /// <summary>
-/// GUI layer numbers.
+/// GUI layer numbers: 0 home, 1 settings, 2 help, 3 high score, 5 round, 6 score screen,
+/// 7 pre-round, 8 achievements, 9 result.
 /// </summary>
 public static class GuiLayersEnum
 {
     public const int Main = 0;
-    public const int Settings = 1;
-    public const int Help = 2;
-    public const int Highscore = 3;
-    public const int Round = 5;
-    public const int Score = 6;
-    public const int PreRound = 7;
-    public const int Achievements = 8;
-    public const int Result = 9;
 }
 
 /// <summary>
