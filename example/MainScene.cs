@@ -61,7 +61,6 @@ public static class MainScene
 
         // Home (0).
         var home = panel(0, "GO_Home");
-        SceneKit.Label("Label_Title", home, "Birds");
         app.Bt_Title = SceneKit.Button("Bt_Title", home);
         app.Bt_Start = SceneKit.Button("Bt_Start", home);
         app.Bt_Settings = SceneKit.Button("Bt_Settings", home);
