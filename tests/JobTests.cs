@@ -1,18 +1,10 @@
 using System;
-using System.IO;
 using System.Linq;
 using UnityEngine;
 using Xunit;
 
 public class JobTests
 {
-    private static Play Started(string strings)
-    {
-        var path = Path.Combine(Path.GetTempPath(), Guid.NewGuid() + ".prefs.json");
-        File.WriteAllText(path, "{\"Strings\":{" + strings + "},\"Ints\":{\"Language_Start\":1,\"Story_Start\":1}}");
-        return new Play(prefsPath: path);
-    }
-
     private static void Ready(Play play)
     {
         play.Run("click Bt_Start", "input Input_Nickname Ann", "click Bt_Ready");
@@ -102,7 +94,7 @@ public class JobTests
     [Fact]
     public void MainMenuStartUp()
     {
-        var play = Started("\"Settings_sounds\":\"False\",\"Game_LastPlaylerName\":\"Ann\",\"Game_Score\":\"ann|900;bob|500\",\"Game_Achievements\":\"Beginner=True\"");
+        var play = new Play(strings: "\"Settings_sounds\":\"False\",\"Game_LastPlaylerName\":\"Ann\",\"Game_Score\":\"ann|900;bob|500\",\"Game_Achievements\":\"Beginner=True\"");
         Assert.Contains("Analytics: screen Home", play.Run());
         Has(play, "layer 0", "music Menu");
         Assert.False(AudioManager.instance.Sfx);
@@ -143,7 +135,7 @@ public class JobTests
     [Fact]
     public void AchievementsScreen()
     {
-        var play = Started("\"Game_Achievements\":\"Beginner=True\"");
+        var play = new Play(strings: "\"Game_Achievements\":\"Beginner=True\"");
         Assert.Contains("Analytics: screen Achievements", play.Run("click Bt_Achievements"));
         Assert.DoesNotContain("Bt_Share_Scout: button", Has(play, "layer 8", "Ach_Beginner: achievement-beginner", "Ach_Scout: achievement-locked"));
         play.Run("click Bt_Achievements_Prev");
@@ -225,7 +217,7 @@ public class JobTests
     [Fact]
     public void ResultScreen()
     {
-        var play = Started("\"Game_Score\":\"" + string.Join(";", Enumerable.Range(1, 10).Select(i => "p" + i + "|" + i * 100)) + "\"");
+        var play = new Play(strings: "\"Game_Score\":\"" + string.Join(";", Enumerable.Range(1, 10).Select(i => "p" + i + "|" + i * 100)) + "\"");
         Ready(play);
         End(play, new RoundStats { Score = 900, PointType0 = 60, PointType1 = 60, PointType2 = 40, PointType3 = 10 });
         var look = Has(play, "layer 9", "Label_Score2: Score: 900", "Label_P3: x10", "GO_CelebrateParticles: confetti", "GO_ScoreBird_0: bird-happy");
@@ -270,7 +262,7 @@ public class JobTests
     [Fact]
     public void HighScoreTable()
     {
-        var play = Started("\"Game_LastPlaylerName\":\"Ann\",\"Game_Score\":\"ann|900;bob|500\"");
+        var play = new Play(strings: "\"Game_LastPlaylerName\":\"Ann\",\"Game_Score\":\"ann|900;bob|500\"");
         play.Run("click Bt_Highscore");
         Has(play, "layer 3", "GO_Highscore_Local: Local", "Label_Row1_Name: bob");
         Assert.Contains("Analytics: screen FriendsChart", play.Run("click Bt_HighscoreFriends"));

@@ -18,15 +18,15 @@ public class Play
     public readonly GameHost Host;
 
     /// <summary>
-    /// A later start (language and story already seen) goes straight to the home screen; a first
-    /// start shows both.
+    /// A later start (language and story already seen) goes straight to the home screen, with the
+    /// stored strings given as JSON pairs; a first start shows both.
     /// </summary>
-    public Play(bool firstStart = false, int seed = 1, string prefsPath = null)
+    public Play(bool firstStart = false, int seed = 1, string prefsPath = null, string strings = "")
     {
         PrefsPath = prefsPath ?? Path.Combine(Path.GetTempPath(), Guid.NewGuid() + ".prefs.json");
         if (prefsPath == null && !firstStart)
         {
-            File.WriteAllText(PrefsPath, "{\"Ints\":{\"Language_Start\":1,\"Story_Start\":1}}");
+            File.WriteAllText(PrefsPath, "{\"Strings\":{" + strings + "},\"Ints\":{\"Language_Start\":1,\"Story_Start\":1}}");
         }
         Host = new GameHost(PrefsPath, seed, _output);
     }

@@ -1,5 +1,4 @@
 using System;
-using System.IO;
 using System.Linq;
 using System.Text.RegularExpressions;
 using UnityEngine;
@@ -9,14 +8,12 @@ public class RuleTests
 {
     private static Play _start(params string[] strings)
     {
-        var path = Path.Combine(Path.GetTempPath(), Guid.NewGuid() + ".prefs.json");
         var pairs = "\"Game_LastPlaylerName\":\"Ann\"";
         for (int i = 0; i + 1 < strings.Length; i += 2)
         {
             pairs += ",\"" + strings[i] + "\":\"" + strings[i + 1] + "\"";
         }
-        File.WriteAllText(path, "{\"Strings\":{" + pairs + "},\"Ints\":{\"Language_Start\":1,\"Story_Start\":1}}");
-        return new Play(prefsPath: path);
+        return new Play(strings: pairs);
     }
 
     private static string[] _end(Play play, RoundStats stats)
