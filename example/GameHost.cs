@@ -17,7 +17,7 @@ public class GameHost
 
     private readonly TextWriter _output;
 
-    public GameHost(string prefsPath, int seed, TextWriter output)
+    public GameHost(string prefsPath, int seed, TextWriter output, bool failRequests = false)
     {
         _output = output;
         EngineHost.Reset();
@@ -26,7 +26,7 @@ public class GameHost
         PlayerPrefs.FilePath = prefsPath;
         UnityEngine.Random.InitState(seed);
         EngineHost.RegisterScene("Prelude", PreludeScene.Build);
-        EngineHost.RegisterScene("Main", MainScene.Build);
+        EngineHost.RegisterScene("Main", () => MainScene.Build(failRequests));
         EngineHost.LoadScene("Prelude");
         // The intro plays until the game waits for the player.
         Wait(PreludeScene.IntroTime + 2f);

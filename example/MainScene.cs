@@ -12,7 +12,8 @@ public static class MainScene
 
     private static readonly string[] _birdNames = { "Ed", "Bob", "Beckie", "Frankie" };
 
-    public static void Build()
+    /// <param name="failRequests">The social network stand-in fails every request.</param>
+    public static void Build(bool failRequests)
     {
         SceneKit.ClearAnimationEvents();
         var camera = SceneKit.Add<Camera>("Main Camera");
@@ -38,6 +39,7 @@ public static class MainScene
         app.FbManager = back.FbManager = SceneKit.Add<FbManager>("FbManager");
         app.FbManager.Scores = new[] { 1500, 1320, 1210, 1100, 980, 870, 760, 640, 520, 410, 300, 190 }
             .Select((x, i) => new PlayerScore { Name = "friend" + (i + 1), Score = x }).ToList();
+        app.FbManager.FailRequests = failRequests;
         var layers = SceneKit.Add<GuiLayers>("GuiLayers");
         var layer = new Dictionary<int, List<GameObject>>();
         System.Func<int, string, GameObject> panel = (n, name) =>

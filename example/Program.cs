@@ -2,7 +2,8 @@ using System;
 
 /// <summary>
 /// Starts the game and reads the player's commands from standard input, one a line.
-/// Options: --prefs FILE (default game.prefs.json in the working directory), --seed N.
+/// Options: --prefs FILE (default game.prefs.json in the working directory), --seed N,
+/// --fail-requests (the social network stand-in fails every request).
 /// </summary>
 public static class Program
 {
@@ -10,19 +11,24 @@ public static class Program
     {
         string prefs = "game.prefs.json";
         int seed = Environment.TickCount;
-        for (int i = 0; i + 1 < args.Length; i += 2)
+        bool failRequests = false;
+        for (int i = 0; i < args.Length; i++)
         {
-            if (args[i] == "--prefs")
+            if (args[i] == "--prefs" && i + 1 < args.Length)
             {
-                prefs = args[i + 1];
+                prefs = args[++i];
             }
-            else if (args[i] == "--seed")
+            else if (args[i] == "--seed" && i + 1 < args.Length)
             {
-                seed = int.Parse(args[i + 1]);
+                seed = int.Parse(args[++i]);
+            }
+            else if (args[i] == "--fail-requests")
+            {
+                failRequests = true;
             }
         }
 
-        var host = new GameHost(prefs, seed, Console.Out);
+        var host = new GameHost(prefs, seed, Console.Out, failRequests);
         string line;
         while (!host.Ended && (line = Console.ReadLine()) != null)
         {

@@ -19,16 +19,17 @@ public class Play
 
     /// <summary>
     /// A later start (language and story already seen) goes straight to the home screen, with the
-    /// stored strings given as JSON pairs; a first start shows both.
+    /// stored strings given as JSON pairs; a first start shows both. With failRequests the social
+    /// network fails every request, as the start option --fail-requests sets it.
     /// </summary>
-    public Play(bool firstStart = false, int seed = 1, string prefsPath = null, string strings = "")
+    public Play(bool firstStart = false, int seed = 1, string prefsPath = null, string strings = "", bool failRequests = false)
     {
         PrefsPath = prefsPath ?? Path.Combine(Path.GetTempPath(), Guid.NewGuid() + ".prefs.json");
         if (prefsPath == null && !firstStart)
         {
             File.WriteAllText(PrefsPath, "{\"Strings\":{" + strings + "},\"Ints\":{\"Language_Start\":1,\"Story_Start\":1}}");
         }
-        Host = new GameHost(PrefsPath, seed, _output);
+        Host = new GameHost(PrefsPath, seed, _output, failRequests);
     }
 
     /// <summary>

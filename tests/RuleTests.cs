@@ -298,9 +298,8 @@ public class RuleTests
     [Fact]
     public void FailedRequestsShowTheirErrorAndReturnToTheScreen()
     {
-        var play = _start();
+        var play = new Play(strings: "\"Game_LastPlaylerName\":\"Ann\"", failRequests: true);
         var fb = play.Find<FbManager>();
-        fb.FailRequests = true;
         _end(play, new RoundStats { Score = 100 });
         Assert.Contains("Label_Loading: Posting the score...", play.Run("click Bt_Continue", "click Bt_Facebook", "look"));
         var look = play.Run("wait 1.2", "look");
