@@ -93,8 +93,9 @@ public class GameHost
                 }
                 break;
             case "key":
-                EngineHost.HoldKey((KeyCode)Enum.Parse(typeof(KeyCode), name));
-                Wait(SettleTime);
+                float hold = parts.Length > 2 ? float.Parse(parts[2]) : 0;
+                EngineHost.HoldKey((KeyCode)Enum.Parse(typeof(KeyCode), name), hold);
+                Wait(Math.Max(hold, SettleTime));
                 break;
             case "wait":
                 Wait(float.Parse(name));

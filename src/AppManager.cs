@@ -1137,12 +1137,13 @@ public class AppManager : MonoBehaviour
     }
 
     /// <summary>
-    /// Produces the format read by DeserializeScore. Aggregate needs at least one entry; SaveScore
-    /// calls this only right after a score was added.
+    /// Produces the format read by DeserializeScore; a separator in a name is written as '_', so
+    /// each entry reads back. Aggregate needs at least one entry; SaveScore calls this only right
+    /// after a score was added.
     /// </summary>
     private string GetSerializedScore(List<PlayerScore> score)
     {
-        return score.Select(x => x.Name + "|" + x.Score).ToList().Aggregate((x, y) => x + ";" + y);
+        return score.Select(x => x.Name.Replace('|', '_').Replace(';', '_') + "|" + x.Score).ToList().Aggregate((x, y) => x + ";" + y);
     }
 
     #endregion LocalData

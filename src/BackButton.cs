@@ -14,9 +14,9 @@ public class BackButton : MonoBehaviour
             return;
         }
 
-        // GetKey stays true while the key is held. The 0.2 s freeze keeps one press from firing
-        // several actions.
-        if (Input.GetKey(KeyCode.Escape))
+        // GetKeyDown is true only on the frame the key goes down, so holding it fires one action.
+        // The 0.2 s freeze then ignores the key for a while.
+        if (Input.GetKeyDown(KeyCode.Escape))
         {
             StartCoroutine(FreezeBackKey());
             // Quits on the main layer. Otherwise it acts through whichever of back or quit-game is

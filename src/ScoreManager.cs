@@ -70,7 +70,7 @@ public class ScoreManager : MonoBehaviour
             _comboTimer = ComboTimer;
 
             GameUIManager.UpdateScore(Score);
-            GameUIManager.UpdateComboMeter(_comboTimer);
+            GameUIManager.UpdateComboMeter(1f/ComboTimer * _comboTimer);
 
             // Moves up at most one tier per pickup and never past the last index. The shown
             // multiplier is the tier just passed.

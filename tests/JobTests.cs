@@ -285,8 +285,9 @@ public class JobTests
         Assert.DoesNotContain(Has(play, "layer 0", "music Menu"), x => x.StartsWith("tap ") && !x.StartsWith("tap WireBird"));
         play.Run("click Bt_Start", "click Bt_QuitGame");
         Has(play, "layer 0");
-        play.Run("click Bt_Settings", "key Escape");
+        play.Run("click Bt_Settings", "key Escape 0.5");
         Has(play, "layer 0");
+        Assert.False(play.Host.Ended);
         play.Run("click Bt_Start", "wait 0.2", "key Escape");
         Has(play, "layer 0");
         play.Run("wait 0.2", "key Escape");

@@ -243,9 +243,9 @@ namespace UnityEngine
 
     public static class Input
     {
-        public static bool GetKey(KeyCode key)
+        public static bool GetKeyDown(KeyCode key)
         {
-            return EngineHost.IsHeld(key);
+            return EngineHost.IsPressed(key);
         }
     }
 

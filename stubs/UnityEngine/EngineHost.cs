@@ -1,5 +1,5 @@
 // Stand-in for the Unity engine's player loop, seen from the host side: scenes are built by
-// builders that the host registers, frames are stepped by a time step, keys are held for a frame.
+// builders that the host registers, frames are stepped by a time step, keys are held for a time.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -12,7 +12,8 @@ namespace UnityEngine
     {
         private static readonly List<GameObject> _objects = new List<GameObject>();
         private static readonly Dictionary<string, Action> _scenes = new Dictionary<string, Action>();
-        private static readonly HashSet<KeyCode> _heldKeys = new HashSet<KeyCode>();
+        private static readonly Dictionary<KeyCode, float> _heldKeys = new Dictionary<KeyCode, float>();
+        private static readonly HashSet<KeyCode> _pressedKeys = new HashSet<KeyCode>();
         private static string _pendingScene;
         private static AsyncOperation _pendingLoad;
 
@@ -49,6 +50,7 @@ namespace UnityEngine
             _objects.Where(x => x.transform.parent == null).ToList().ForEach(x => x.DestroyTree());
             _objects.Clear();
             _heldKeys.Clear();
+            _pressedKeys.Clear();
             _pendingScene = null;
             QuitRequested = false;
             Time.time = 0;
@@ -83,14 +85,22 @@ namespace UnityEngine
             return _pendingLoad = new AsyncOperation();
         }
 
-        public static void HoldKey(KeyCode key)
+        /// <summary>
+        /// Holds the key down from the next frame for that many seconds, at least one frame. Only a
+        /// key that was up counts as pressed, on the first frame it is held.
+        /// </summary>
+        public static void HoldKey(KeyCode key, float seconds)
         {
-            _heldKeys.Add(key);
+            if (!_heldKeys.ContainsKey(key))
+            {
+                _pressedKeys.Add(key);
+            }
+            _heldKeys[key] = seconds;
         }
 
-        internal static bool IsHeld(KeyCode key)
+        internal static bool IsPressed(KeyCode key)
         {
-            return _heldKeys.Contains(key);
+            return _pressedKeys.Contains(key);
         }
 
         /// <summary>
@@ -120,7 +130,14 @@ namespace UnityEngine
             ResumeCoroutines(false);
             ResumeCoroutines(true);
 
-            _heldKeys.Clear();
+            _pressedKeys.Clear();
+            foreach (var key in _heldKeys.Keys.ToList())
+            {
+                if ((_heldKeys[key] -= deltaTime) <= 0.0001f)
+                {
+                    _heldKeys.Remove(key);
+                }
+            }
             if (_pendingScene != null)
             {
                 var name = _pendingScene;
