@@ -159,13 +159,13 @@ public class AppManager : MonoBehaviour
         Bt_Highscore2.onClick.Add(new EventDelegate(this, "BtHighscoreAction"));
         Bt_Facebook.onClick.Add(new EventDelegate(this, "BtShareScoreAction"));
 
-        GameManager.GameOverAction += new System.Action<RoundStats>(ShowStatsScreen);
+        GameManager.GameOverAction += ShowStatsScreen;
 
-        FbManager.OnSuscceedEvent += new System.Action(FacebookSuscceedAction);
-        FbManager.OnSuscceedWithResponseEvent += new System.Action<object>(FacebookSuscceedWithResponseAction);
-        FbManager.OnFailedEvent += new System.Action<string>(FacebookFailedAction);
+        FbManager.OnSuscceedEvent += FacebookSuscceedAction;
+        FbManager.OnSuscceedWithResponseEvent += FacebookSuscceedWithResponseAction;
+        FbManager.OnFailedEvent += FacebookFailedAction;
 
-        AchievementsManager.OnShareEvent += new System.Action<string>(ShareAchievementAction);
+        AchievementsManager.OnShareEvent += ShareAchievementAction;
 
         PlayMainMenuMusic();
 
