@@ -22,7 +22,7 @@ public class AudioMelodyManager : MonoBehaviour
     /// </summary>
     public void PlayAndRecordClip(MelodyClip clip)
     {
-        Singleton<AudioManager>.instance.PlaySfx(FirstNoteSfx + (int)clip);
+        AudioManager.instance.PlaySfx(FirstNoteSfx + (int)clip);
         _played.Add(clip);
 
         if (_played.Count > Melody.Count || Melody[_played.Count - 1] != clip)

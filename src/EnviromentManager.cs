@@ -136,7 +136,7 @@ public class EnviromentManager : MonoBehaviour
             PlayerPrefs.Save();
             AchievementsManager.UpdateAchievemntUI();
         }
-        Singleton<AudioManager>.instance.PlaySfx(19);
+        AudioManager.instance.PlaySfx(19);
     }
 
     void MelodyMismatch()

@@ -59,7 +59,7 @@ public class ExtraTimePoint : MonoBehaviour
     public void OnTouch()
     {
         gameObject.SetActive(false);
-        Singleton<AudioManager>.instance.PlaySfx(11);
+        AudioManager.instance.PlaySfx(11);
 
         if (OnPickupAction != null)
         {

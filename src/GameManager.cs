@@ -54,7 +54,7 @@ public class GameManager : MonoBehaviour
                 else
                 {
                     ScoreManager.StopCombo();
-                    Singleton<AudioManager>.instance.PlaySfx(13);
+                    AudioManager.instance.PlaySfx(13);
                 }
             };
 
@@ -79,7 +79,7 @@ public class GameManager : MonoBehaviour
         GameUIManager.UpdateTime(RoundTime);
         State = GameState.Running;
 
-        Singleton<AudioManager>.instance.PlayMusic(1, AudioPlayMode.FadeIn, 2f, 0.7f);
+        AudioManager.instance.PlayMusic(1, AudioPlayMode.FadeIn, 2f, 0.7f);
     }
 
 	/// <summary>
@@ -150,9 +150,9 @@ public class GameManager : MonoBehaviour
                 if (!_hurryUpDisplayed && _roundTimer < 5)
                 {
                     _hurryUpDisplayed = true;
-                    Singleton<AudioManager>.instance.PlaySfx(16);
+                    AudioManager.instance.PlaySfx(16);
 					ShoutsManager.Shout("HurryUp");
-                    Singleton<AudioManager>.instance.PlaySfx(17, AudioPlayMode.Loop);
+                    AudioManager.instance.PlaySfx(17, AudioPlayMode.Loop);
                 }
 
                 if (_slowTimer > 0)

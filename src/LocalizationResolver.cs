@@ -16,7 +16,7 @@ public class LocalizationResolver : MonoBehaviour
 
     public void LangNext()
     {
-        Singleton<AudioManager>.instance.PlaySfx((int)SoundType.Tap);
+        AudioManager.instance.PlaySfx((int)SoundType.Tap);
 
         _langIndex++;
 
@@ -31,7 +31,7 @@ public class LocalizationResolver : MonoBehaviour
 
     public void LangPrev()
     {
-        Singleton<AudioManager>.instance.PlaySfx((int)SoundType.Tap);
+        AudioManager.instance.PlaySfx((int)SoundType.Tap);
 
         _langIndex--;
         if (_langIndex < 0)
@@ -44,7 +44,7 @@ public class LocalizationResolver : MonoBehaviour
 
     public void Continue()
     {
-        Singleton<AudioManager>.instance.PlaySfx((int)SoundType.Tap);
+        AudioManager.instance.PlaySfx((int)SoundType.Tap);
 
         PreludeManager.SaveLocalization();
     }

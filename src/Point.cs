@@ -178,7 +178,7 @@ public class Point : MonoBehaviour
         {
             _hasArmor = false;
             GO_Armors[_index].SetActive(false);
-            Singleton<AudioManager>.instance.PlaySfx(9);
+            AudioManager.instance.PlaySfx(9);
             return;
         }
 
@@ -187,22 +187,22 @@ public class Point : MonoBehaviour
 
         if (_index == 0)
         {
-            Singleton<AudioManager>.instance.PlaySfx(5);
+            AudioManager.instance.PlaySfx(5);
         }
 
         if (_index == 1)
         {
-            Singleton<AudioManager>.instance.PlaySfx(6);
+            AudioManager.instance.PlaySfx(6);
         }
 
         if (_index == 2)
         {
-            Singleton<AudioManager>.instance.PlaySfx(7);
+            AudioManager.instance.PlaySfx(7);
         }
 
         if (_index == 3)
         {
-            Singleton<AudioManager>.instance.PlaySfx(8);
+            AudioManager.instance.PlaySfx(8);
         }
 
         if (OnPickupAction != null)

@@ -41,7 +41,7 @@ public class PreludeManager : MonoBehaviour
         // Restores the last saved language, or English when none was stored.
         Localization.language = PlayerPrefs.GetString("Language", "English");
 
-        Singleton<AudioManager>.instance.PlaySfx((int)SoundType.Intro);
+        AudioManager.instance.PlaySfx((int)SoundType.Intro);
         
         StartCoroutine(AfterInroAction());
     }

@@ -78,11 +78,11 @@ public class ShoutsManager : MonoBehaviour
                         GameUIManager.ShowShout(shout.Text, shout.Type);
 						if (shout.Type == ShoutType.Positive)
 						{
-                            Singleton<AudioManager>.instance.PlaySfx(14);
+                            AudioManager.instance.PlaySfx(14);
 						}
 						else
 						{
-                            Singleton<AudioManager>.instance.PlaySfx(15);
+                            AudioManager.instance.PlaySfx(15);
 						}
                     }).
                 ThenWaitFor(ShoutTime).

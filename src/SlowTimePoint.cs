@@ -52,7 +52,7 @@ public class SlowTimePoint : MonoBehaviour
     public void OnTouch()
     {
         GO_Snail.SetActive(false);
-        Singleton<AudioManager>.instance.PlaySfx(10);
+        AudioManager.instance.PlaySfx(10);
 
         if (OnPickupAction != null)
         {

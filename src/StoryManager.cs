@@ -28,12 +28,12 @@ public class StoryManager : MonoBehaviour
 
     public void OnFadeInFinised()
     {
-        Singleton<AudioManager>.instance.PlaySfx((int)SoundType.Wind);
+        AudioManager.instance.PlaySfx((int)SoundType.Wind);
     }
 
     public void StoryNext()
     {
-        Singleton<AudioManager>.instance.PlaySfx((int)SoundType.Tap);
+        AudioManager.instance.PlaySfx((int)SoundType.Tap);
 
         _pageIndex++;
         GO_Bt_Prev.SetActive(true);
@@ -51,7 +51,7 @@ public class StoryManager : MonoBehaviour
 
     public void StoryPrev()
     {
-        Singleton<AudioManager>.instance.PlaySfx((int)SoundType.Tap);
+        AudioManager.instance.PlaySfx((int)SoundType.Tap);
 
         _pageIndex--;
 
