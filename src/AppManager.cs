@@ -487,7 +487,7 @@ public class AppManager : MonoBehaviour
 
     private void PlayButtonSfx()
     {
-        AudioManager.instance.PlaySfx(4);
+        AudioManager.instance.PlaySfx((int)SoundType.Tap);
     }
 
     private void PlayMainMenuMusic()
@@ -887,7 +887,7 @@ public class AppManager : MonoBehaviour
         if (GuiLayers.instance.ActiveLayer == 1)
         {
             SaveSettings();
-            GuiLayers.instance.ChangeLayer(0);
+            GuiLayers.instance.ChangeLayer(GuiLayersEnum.Main);
         }
         else if (_appState == AppState.Result && GuiLayers.instance.ActiveLayer == 3)
         {
@@ -924,14 +924,14 @@ public class AppManager : MonoBehaviour
                 Bt_Back.gameObject.transform.localPosition = new Vector3(0, Bt_Back.gameObject.transform.localPosition.y, 0);
             }
 
-            GuiLayers.instance.ChangeLayer(0);
+            GuiLayers.instance.ChangeLayer(GuiLayersEnum.Main);
         }
         else if (GuiLayers.instance.ActiveLayer == 6)
         {
             GameManager.ToogleEnviroment(false);
             CleanScoreScreen();
             _appState = AppState.Home;
-            GuiLayers.instance.ChangeLayer(0);
+            GuiLayers.instance.ChangeLayer(GuiLayersEnum.Main);
             EnviromentManager.Toogle(true);
         }
     }
@@ -993,7 +993,7 @@ public class AppManager : MonoBehaviour
         if (GuiLayers.instance.ActiveLayer == 7)
         {
             GameManager.ToogleEnviroment(false);
-            GuiLayers.instance.ChangeLayer(0);
+            GuiLayers.instance.ChangeLayer(GuiLayersEnum.Main);
             EnviromentManager.Toogle(true);
         }
         else if (Time.time - _lastTapTime <= DoubleTapTime)
@@ -1002,7 +1002,7 @@ public class AppManager : MonoBehaviour
             _lastTapTime = 0;
             GameManager.Quit();
             _appState = AppState.Home;
-            GuiLayers.instance.ChangeLayer(0);
+            GuiLayers.instance.ChangeLayer(GuiLayersEnum.Main);
             EnviromentManager.Toogle(true);
             PlayMainMenuMusic();
         }
