@@ -21,28 +21,24 @@ public class SpawnerSpaceResolver : MonoBehaviour
         var TopPercent = (1f / DefaultHeight * TopBarSpace);
         var BottomPercent = (1f / DefaultHeight * BottomBarSpace);
 
-        // Here "width" holds the full view height and "height" the full view width; the code below
-        // uses them that way.
-        var width = Camera.main.orthographicSize * 2;
-        var height = Camera.main.orthographicSize * Camera.main.aspect * 2;
+        var height = Camera.main.orthographicSize * 2;
+        var width = Camera.main.orthographicSize * Camera.main.aspect * 2;
 
-        var TopSpace = width * TopPercent;
-        var BottomSpace = width * BottomPercent;
+        var TopSpace = height * TopPercent;
+        var BottomSpace = height * BottomPercent;
 
-        var VerticalSpace = width - (TopSpace + BottomSpace);
+        var VerticalSpace = height - (TopSpace + BottomSpace);
 
         var YTopSpace = Camera.main.orthographicSize - TopSpace;
 
         // Removes SideReduction from each side, so 0.05 keeps the middle 90%.
-        var HorizontalSpace = height - height * SideReduction * 2;
+        var HorizontalSpace = width - width * SideReduction * 2;
 
         var XMin = (HorizontalSpace / 2) * -1;
         var XMax = XMin * -1;
 
         // Y bounds go top first. With orthographicSize 5, Y runs from about 3.70 down to -2.40.
-        var Rect = new SpaceRect(XMin, XMax, YTopSpace, YTopSpace - VerticalSpace);
-
-        Spawner.SpawnRect = Rect;
+        Spawner.SpawnRect = new SpaceRect(XMin, XMax, YTopSpace, YTopSpace - VerticalSpace);
     }
 
     private void DrawHelpRect(SpaceRect rect)
