@@ -58,9 +58,9 @@ public class PreludeManager : MonoBehaviour
             // ReferenceFont.
             _localizationResolver = NGUITools.AddChild(LocalizationParent, LocalizationResolver);
             _localizationResolver.name = "Localization Resolver";
-            var _localizationResolverScript = _localizationResolver.GetComponent<LocalizationResolver>();
-            _localizationResolverScript.PreludeManager = this;
-            _localizationResolverScript.Label_Bt_Continue.bitmapFont = ReferenceFont;
+            var localizationResolver = _localizationResolver.GetComponent<LocalizationResolver>();
+            localizationResolver.PreludeManager = this;
+            localizationResolver.Label_Bt_Continue.bitmapFont = ReferenceFont;
 
             // Marked seen as soon as the picker opens. It reaches disk only at a later
             // PlayerPrefs.Save or when Unity saves prefs on quit.

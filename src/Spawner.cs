@@ -370,13 +370,11 @@ public class Spawner : MonoBehaviour
 
     private int GetRandomReSeedPointsCount()
     {
-        var numOfPoints = ProportionHelper.ChooseByRandom(SpawnChanceTable.Select((value, index) => new ProportionValue<int>()
+        return ProportionHelper.ChooseByRandom(SpawnChanceTable.Select((value, index) => new ProportionValue<int>()
         {
             Proportion = (double)value / 100,
             Value = index + 1
         }).ToList());
-
-        return numOfPoints;
     }
 
     /// <summary>
